@@ -17,7 +17,7 @@ namespace MeetingManagerLib
             string SQLString = "SELECT *,B.id as mtID,D.UserName,CASE WHEN ProgressStatus='1' THEN '新建' WHEN ProgressStatus='2' THEN '处理中' " +
                                                 "WHEN ProgressStatus='9' THEN '已完成' END AS 'StatusName'  FROM WF_MainProgress A \n"
                                 + " LEFT JOIN Meeting_Meeting B ON A.FlowId=B.FlowId AND A.businessId=B.MeetingID\n"
-                                + " LEFT JOIN System_Users D ON B.UserID = D.UserID \n"
+                                + " LEFT JOIN System_Users D ON B.PublishUserID = D.UserID \n"
                                 + " INNER join WF_FLOW C on A.FLowID= C.FLowID and C.FLowCatalog =4\n"
                                 + " WHERE 1=1 AND A.progressStatus<>1 ";
 
