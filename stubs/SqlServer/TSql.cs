@@ -13,6 +13,11 @@ namespace SqlServer
         private static readonly DateTime Zero = new DateTime(1900, 1, 1);
 
         /// <summary>
+        /// 日期在 SQLite 中的文本形式，即样式 120
+        /// </summary>
+        private const string DateFormat = "yyyy-MM-dd HH:mm:ss";
+
+        /// <summary>
         /// T-SQL 转为 SQLite：TOP n 移到语句末尾的 LIMIT n，ISNULL、CONVERT、DATEADD/DATEDIFF 的日期部分、IDENTITY，与字符串相连的 +
         /// </summary>
         public static string rewrite(string sql)
@@ -69,13 +74,13 @@ namespace SqlServer
                 {
                     return null;
                 }
-                string text = toDate(value).ToString(style == 108 ? "HH:mm:ss" : style == 120 ? "yyyy-MM-dd HH:mm:ss" : throw new NotSupportedException("style " + style), CultureInfo.InvariantCulture);
+                string text = toDate(value).ToString(style == 108 ? "HH:mm:ss" : style == 120 ? DateFormat : throw new NotSupportedException("style " + style), CultureInfo.InvariantCulture);
                 return text.Substring(0, Math.Min(n, text.Length));
             });
             connection.CreateFunction("dateadd", delegate(string part, int n, object date)
             {
                 checkWeek(part);
-                return toDate(date).AddDays(7 * n).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+                return toDate(date).AddDays(7 * n).ToString(DateFormat, CultureInfo.InvariantCulture);
             });
             connection.CreateFunction("datediff", delegate(string part, object from, object to)
             {
