@@ -179,8 +179,7 @@ namespace MeetingManagerLib
             Parameters.addParameter("@fileID", PublicFuction.CNullToStr(fileId));
 
             // 执行添加
-            long result = 0;
-            result = submit(OperatorType.Insert, LoggerType.Description);
+            long result = submit(OperatorType.Insert, LoggerType.Description);
 
             // 添加成功
             if (result >= 0)

@@ -50,7 +50,7 @@ namespace MeetingManagerLib
             DataTable dt = new DataTable();
 
             ReturnCode ret = DataSource.Query(SQLString, null, dt);
-            if (ret.Code == 100)
+            if (ret.Code == ReturnCode.Success)
             {
                 if (dt.Rows.Count > 0)
                 {
